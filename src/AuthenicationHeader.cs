@@ -24,9 +24,9 @@ namespace ALVOVIA.HttpExtensions
         public AuthenicationHeader(string basicUserID,string basicPassword)
         {
             IsBearer= false;
-            // The pair is joined as "user:password", ASCII-encoded and Base64-encoded; for example
+            // The pair is joined as "user:password", UTF-8-encoded and Base64-encoded; for example
             // "a" and "b" give "a:b", which becomes "YTpi".
-            byte[] byteArr = System.Text.Encoding.ASCII.GetBytes(basicUserID+":"+basicPassword);
+            byte[] byteArr = System.Text.Encoding.UTF8.GetBytes(basicUserID+":"+basicPassword);
             Token= Convert.ToBase64String(byteArr);
 
         }

@@ -101,7 +101,7 @@ namespace ALVOVIA.HttpExtensions
                 using (HttpResponseMessage response = await client.PostAsync(requestUri, stringContent))
                 {
                     // Same rule as GetAsync: a TResult that can hold HttpResponseMessage gets the
-                    // response itself; otherwise the body is returned as text for string, or
+                    // response; otherwise the body is returned as text for string, or
                     // deserialized from JSON.
                     if (TryParse<TResult>(response, checkResponseStatus, out objResult))
                     {
@@ -380,8 +380,9 @@ namespace ALVOVIA.HttpExtensions
             using (HttpResponseMessage response = await client.DeleteAsync(requestUri))
             {
 
-                // With checkResponseStatus false, a non-2xx reply is still parsed. An error body
-                // must then be valid JSON for TResult, or deserialization throws JsonException.
+                // With checkResponseStatus false, a non-2xx reply is still parsed. A non-empty
+                // error body must then be valid JSON for TResult, or deserialization throws
+                // JsonException.
                 if (TryParse<TResult>(response, checkResponseStatus, out objResult))
                     return objResult;
                 else
@@ -435,8 +436,9 @@ namespace ALVOVIA.HttpExtensions
         #region PrivateMethods
 
         /// <summary>
-        /// Appends each pair to the client's DefaultRequestHeaders, so every later request from
-        /// that client sends them, not only this one. A null or empty dictionary adds nothing. Add
+        /// Sets each pair on the client's DefaultRequestHeaders, replacing any value already held
+        /// under that name, so every later request from that client sends them, not only this
+        /// one. A null or empty dictionary adds nothing. Add
         /// throws InvalidOperationException for content header names such as Content-Type, so that
         /// header has to be set through HttpClientExtraInfo.ContentType instead.
         /// </summary>
@@ -445,7 +447,10 @@ namespace ALVOVIA.HttpExtensions
             if (headers != null && headers.Count > 0)
             {
                 foreach (var keyValue in headers)
+                {
+                    httpClient.DefaultRequestHeaders.Remove(keyValue.Key);
                     httpClient.DefaultRequestHeaders.Add(keyValue.Key, keyValue.Value);
+                }
             }
         }
         /// <summary>
@@ -599,7 +604,14 @@ namespace ALVOVIA.HttpExtensions
             // and whatever checkResponseStatus says.
             if (typeof(TResult).IsAssignableFrom(typeof(HttpResponseMessage)))
             {
-                t = (TResult)Convert.ChangeType(response, typeof(TResult));
+                // The caller's using block disposes response, so a new message takes over its
+                // status, headers and content, which the caller can still read.
+                var result = new HttpResponseMessage(response.StatusCode) { Version = response.Version,
+                    ReasonPhrase = response.ReasonPhrase, RequestMessage = response.RequestMessage, Content = response.Content };
+                foreach (var header in response.Headers)
+                    result.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                response.Content = null;
+                t = (TResult)Convert.ChangeType(result, typeof(TResult));
 
                 return true;
 
@@ -618,9 +630,11 @@ namespace ALVOVIA.HttpExtensions
                 else
                 {
                     // Deserialization uses default options, so JSON property names must match .NET
-                    // property names case-sensitively. An empty or non-JSON body makes Deserialize
-                    // throw JsonException, which reaches the caller instead of a false result.
-                    t = JsonSerializer.Deserialize<TResult>(responseBody);
+                    // property names case-sensitively. An empty body, such as that of a 204, leaves
+                    // the default value. A non-JSON body makes Deserialize throw JsonException,
+                    // which reaches the caller instead of a false result.
+                    if (responseBody.Length > 0)
+                        t = JsonSerializer.Deserialize<TResult>(responseBody);
                 }
                 return true;
             }

@@ -48,7 +48,8 @@ namespace ALVOVIA.HttpExtensions.Tests
             var (client, _) = Client(HttpStatusCode.NotFound, "{\"Name\":\"missing\"}");
 
             Assert.Equal("missing", (await client.GetAsync<Item>(Url, checkResponseStatus: false)).Name);
-            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync<HttpResponseMessage>(Url)).StatusCode);
+            var response = await client.GetAsync<HttpResponseMessage>(Url);
+            Assert.Equal((HttpStatusCode.NotFound, "{\"Name\":\"missing\"}"), (response.StatusCode, await response.Content.ReadAsStringAsync()));
         }
 
         [Fact]
@@ -180,7 +181,11 @@ namespace ALVOVIA.HttpExtensions.Tests
             });
             Assert.Equal(("Bearer tok", "1"), (handler.Headers["Authorization"], handler.Headers["X-Extra"]));
 
-            await client.GetAsync<string>(Url, new HttpClientExtraInfo { Authenication = new AuthenicationHeader(" ") });
+            await client.GetAsync<string>(Url, new HttpClientExtraInfo
+            {
+                Headers = new Dictionary<string, string> { ["X-Extra"] = "1" },
+                Authenication = new AuthenicationHeader(" "),
+            });
             Assert.Equal(("Bearer tok", "1"), (handler.Headers["Authorization"], handler.Headers["X-Extra"]));
 
             await client.GetAsync<string>(Url, new HttpClientExtraInfo { Authenication = new AuthenicationHeader("tok", false) });
@@ -188,6 +193,9 @@ namespace ALVOVIA.HttpExtensions.Tests
 
             await client.GetAsync<string>(Url, new HttpClientExtraInfo { Authenication = new AuthenicationHeader("a", "b") });
             Assert.Equal("Basic YTpi", handler.Headers["Authorization"]);
+
+            await client.GetAsync<string>(Url, new HttpClientExtraInfo { Authenication = new AuthenicationHeader("é", "b") });
+            Assert.Equal("Basic w6k6Yg==", handler.Headers["Authorization"]);
         }
     }
 }
