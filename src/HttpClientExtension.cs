@@ -483,7 +483,7 @@ namespace ALVOVIA.HttpExtensions
                 // Json and Xml both go through GetStringContent and differ only in the media type
                 // passed to it.
                 case MediaTypes.Json:
-                    httpContent = GetStringContent(value, "application/json");
+                    httpContent = GetStringContent(value, Constants.MediaTypeAppJson);
                         break;
                 // Multipart and URL-encoded bodies are both built by reflecting over the public
                 // properties of value.
@@ -497,7 +497,7 @@ namespace ALVOVIA.HttpExtensions
                 // serialized with JsonSerializer, so the body is JSON text labelled
                 // application/xml.
                 case MediaTypes.Xml:
-                    httpContent = GetStringContent(value, "application/xml");
+                    httpContent = GetStringContent(value, Constants.MediaTypeAppXml);
                         break;
             }
             return httpContent;
