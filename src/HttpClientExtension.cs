@@ -89,7 +89,7 @@ namespace ALVOVIA.HttpExtensions
             // GetHttpContent builds a JSON, XML, multipart or URL-encoded body from value
             // according to mediaType. The content is disposed when this block ends, after the
             // response has been handled.
-            using (var stringContent = GetHttpContent<TValue>(mediaType, value))
+            using (var httpContent = GetHttpContent<TValue>(mediaType, value))
             {
                 // A non-blank ContentType replaces the media type chosen above; MediaTypes.Json
                 // with ContentType "text/plain" sends JSON text labelled text/plain. The
@@ -97,8 +97,8 @@ namespace ALVOVIA.HttpExtensions
                 // bare type/subtype, so a value such as "application/json; charset=utf-8" fails
                 // here.
                 if (!String.IsNullOrWhiteSpace(extraInfo?.ContentType))
-                    stringContent.Headers.ContentType = new MediaTypeHeaderValue(extraInfo.ContentType);
-                using (HttpResponseMessage response = await client.PostAsync(requestUri, stringContent))
+                    httpContent.Headers.ContentType = new MediaTypeHeaderValue(extraInfo.ContentType);
+                using (HttpResponseMessage response = await client.PostAsync(requestUri, httpContent))
                 {
                     // Same rule as GetAsync: a TResult that can hold HttpResponseMessage gets the
                     // response; otherwise the body is returned as text for string, or
@@ -243,14 +243,14 @@ namespace ALVOVIA.HttpExtensions
 
             // The body is built as in the JSON/XML/form POST, so mediaType and ContentType behave
             // the same way for PUT.
-            using (var stringContent = GetHttpContent<TValue>(mediaType, value))
+            using (var httpContent = GetHttpContent<TValue>(mediaType, value))
             {
                 if (!String.IsNullOrWhiteSpace(extraInfo?.ContentType))
-                    stringContent.Headers.ContentType = new MediaTypeHeaderValue(extraInfo.ContentType);
+                    httpContent.Headers.ContentType = new MediaTypeHeaderValue(extraInfo.ContentType);
 
                 // PUT sends the same headers and Authorization that the calls above placed on the
                 // client's defaults.
-                using (HttpResponseMessage response = await client.PutAsync(requestUri, stringContent))
+                using (HttpResponseMessage response = await client.PutAsync(requestUri, httpContent))
                 {
                     if (TryParse<TResult>(response, checkResponseStatus, out objResult))
                     {
@@ -291,11 +291,11 @@ namespace ALVOVIA.HttpExtensions
                 AddHeaders(client, extraInfo.Headers);
                 SetBearerToken(client, extraInfo.Authenication);
             }
-            using (var stringContent = GetHttpContent<TValue>(mediaType, value))
+            using (var httpContent = GetHttpContent<TValue>(mediaType, value))
             {
                 if (!String.IsNullOrWhiteSpace(extraInfo?.ContentType))
-                    stringContent.Headers.ContentType = new MediaTypeHeaderValue(extraInfo.ContentType);
-                using (HttpResponseMessage response = await client.PostAsync(requestUri, stringContent))
+                    httpContent.Headers.ContentType = new MediaTypeHeaderValue(extraInfo.ContentType);
+                using (HttpResponseMessage response = await client.PostAsync(requestUri, httpContent))
                 {
                     // Success is any status in the 200–299 range. A successful reply body is never
                     // read.
@@ -334,11 +334,11 @@ namespace ALVOVIA.HttpExtensions
             }
             // The same GetHttpContent path builds the PUT body, so a null value gives "null" for
             // JSON or XML and an empty form body for the form types.
-            using (var stringContent = GetHttpContent<TValue>(mediaType, value))
+            using (var httpContent = GetHttpContent<TValue>(mediaType, value))
             {
                 if (!String.IsNullOrWhiteSpace(extraInfo?.ContentType))
-                    stringContent.Headers.ContentType = new MediaTypeHeaderValue(extraInfo.ContentType);
-                using (HttpResponseMessage response = await client.PutAsync(requestUri, stringContent))
+                    httpContent.Headers.ContentType = new MediaTypeHeaderValue(extraInfo.ContentType);
+                using (HttpResponseMessage response = await client.PutAsync(requestUri, httpContent))
                 {
                     // This mirrors the void POST: a 2xx status ends the call without reading
                     // anything, and any other status throws with the reply body as the message.
