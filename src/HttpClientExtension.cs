@@ -510,7 +510,7 @@ namespace ALVOVIA.HttpExtensions
         /// <returns>The new FormURLEncodedContent instance</returns>
         private static FormUrlEncodedContent GetFormUrlEncodedContent<TValue>(TValue value)
         {
-            Dictionary<string, string> keyValuePair= new Dictionary<string, string>();
+            Dictionary<string, string> keyValuePairs= new Dictionary<string, string>();
             if (value != null)
             {
                 // Properties are read from the runtime type, not from TValue, so an object passed
@@ -526,14 +526,14 @@ namespace ALVOVIA.HttpExtensions
                     {
                         var propertyValue = propertyValueObj.ToString();
                         if(!String.IsNullOrWhiteSpace(propertyValue))
-                            keyValuePair.Add(propertyInfo.Name, propertyValue);
+                            keyValuePairs.Add(propertyInfo.Name, propertyValue);
                     }
                     
                 }
             }
             // FormUrlEncodedContent encodes the keys and values and labels the body
             // application/x-www-form-urlencoded. A null value object gives an empty form.
-            var formUrlEncodedContent= new FormUrlEncodedContent(keyValuePair);
+            var formUrlEncodedContent= new FormUrlEncodedContent(keyValuePairs);
             // Setting CharSet to empty keeps the Content-Type as the bare form media type with no
             // charset parameter.
             formUrlEncodedContent.Headers.ContentType.CharSet = "";
